@@ -175,7 +175,7 @@ namespace PushServer
 
                 using (SqlConnection con = new SqlConnection(connectionString))
                 {
-                    SqlHelper.ExecuteNonQuery(con, CommandType.Text, strSql,
+                    result = SqlHelper.ExecuteNonQuery(con, CommandType.Text, strSql,
                         new SqlParameter("@password", password ?? ""),
                         new SqlParameter("@idEmployee", idEmployee ?? ""));
                 }
@@ -201,7 +201,7 @@ namespace PushServer
 
                 using (SqlConnection con = new SqlConnection(connectionString))
                 {
-                    SqlHelper.ExecuteNonQuery(con, CommandType.Text, strSql,
+                    result = SqlHelper.ExecuteNonQuery(con, CommandType.Text, strSql,
                         new SqlParameter("@number", number ?? ""),
                         new SqlParameter("@idRfidCards", idRfidCards ?? ""));
                 }
@@ -239,7 +239,7 @@ namespace PushServer
                 using (SqlConnection con = new SqlConnection(connectionString))
                 {
                     SqlHelper.ExecuteNonQuery(con, CommandType.Text, strSql, new SqlParameter("@number", number ?? ""));
-                    SqlHelper.ExecuteNonQuery(con, CommandType.Text, strSql2, new SqlParameter("@idEmployees", idEmployees ?? ""));
+                    result = SqlHelper.ExecuteNonQuery(con, CommandType.Text, strSql2, new SqlParameter("@idEmployees", idEmployees ?? ""));
                 }
 
             }
@@ -484,7 +484,7 @@ namespace PushServer
 
                 using (SqlConnection con = new SqlConnection(connectionString))
                 {
-                    SqlHelper.ExecuteNonQuery(con, CommandType.Text, strSql,
+                    result = SqlHelper.ExecuteNonQuery(con, CommandType.Text, strSql,
                         new SqlParameter("@state", state ?? ""),
                         new SqlParameter("@result", Result),
                         new SqlParameter("@id", tmpID ?? ""));
