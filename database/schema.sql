@@ -165,3 +165,69 @@ CREATE TABLE CommandsGRPS (
     updatedAt DATETIME,
     deletedAt DATETIME
 );
+
+-- 004_AccessLogic
+CREATE TABLE Doors (
+    idDoor NVARCHAR(50) NOT NULL PRIMARY KEY,
+    idDoorType NVARCHAR(50),
+    idReader NVARCHAR(50),
+    idRelay NVARCHAR(50),
+    idDevices NVARCHAR(50),
+    releaseTime INT,
+    active BIT,
+    idDoorMovimentType NVARCHAR(50),
+    doorName NVARCHAR(255),
+    idRelayDeny NVARCHAR(50),
+    Control INT DEFAULT 0,
+    createdAt DATETIME,
+    updatedAt DATETIME,
+    deletedAt DATETIME
+);
+CREATE TABLE Relays (
+    idRelay NVARCHAR(50) NOT NULL PRIMARY KEY,
+    idDevices NVARCHAR(50),
+    number INT,
+    name NVARCHAR(255),
+    description NVARCHAR(255)
+);
+CREATE TABLE DoorTypes (
+    idDoorType NVARCHAR(50) NOT NULL PRIMARY KEY,
+    name NVARCHAR(255),
+    number INT,
+    description NVARCHAR(255)
+);
+INSERT INTO DoorTypes (idDoorType, name, number, description) VALUES
+    ('1', 'UNIDIRECCIONAL_FINGERPRINT_KEYBOARD', 1, 'One-way door, fingerprint and keyboard'),
+    ('2', 'UNIDIRECCIONAL_WIEGAND_KEYBOARD', 2, 'One-way door, Wiegand and keyboard'),
+    ('3', 'BIDIRECCIONAL_FINGERPRINT_KEYBOARD', 3, 'Two-way door, fingerprint and keyboard'),
+    ('4', 'BIDIRECCIONAL_WIEGAND_KEYBOARD', 4, 'Two-way door, Wiegand and keyboard'),
+    ('5', 'UNIDIRECCIONAL_MIFARE_KEYBOARD', 5, 'One-way door, Mifare and keyboard'),
+    ('6', 'BIDIRECCIONAL_MIFARE_KEYBOARD', 6, 'Two-way door, Mifare and keyboard');
+CREATE TABLE EmployeeDoors (
+    idEmployee NVARCHAR(50) NOT NULL,
+    idDoor NVARCHAR(50) NOT NULL
+);
+CREATE TABLE VisitorDoors (
+    idVisitor NVARCHAR(50) NOT NULL,
+    idDoor NVARCHAR(50) NOT NULL
+);
+CREATE TABLE ParkingLotSensorsDoors (
+    idParkingLotSensors NVARCHAR(50) NOT NULL,
+    idDoor NVARCHAR(50) NOT NULL
+);
+CREATE TABLE Sounds (
+    idSounds NVARCHAR(50) NOT NULL PRIMARY KEY,
+    fileName NVARCHAR(255)
+);
+CREATE TABLE DoorSounds (
+    idDoorSounds NVARCHAR(50) NOT NULL PRIMARY KEY,
+    idDoor NVARCHAR(50),
+    idSounds NVARCHAR(50)
+);
+GO
+CREATE VIEW SOUNDSDOORS AS
+    SELECT DoorSounds.idDoorSounds, DoorSounds.idDoor, DoorSounds.idSounds, Sounds.fileName, Doors.idDevices
+    FROM DoorSounds
+    INNER JOIN Sounds ON Sounds.idSounds = DoorSounds.idSounds
+    INNER JOIN Doors ON Doors.idDoor = DoorSounds.idDoor;
+GO

@@ -383,6 +383,24 @@ namespace AccessLogic
         {
         }
 
+        /// <summary>
+        /// The program's database, shared by every AccessTrack object.
+        /// </summary>
+        public static DataBase DB { get; set; }
+
+        /// <summary>
+        /// The kind of device whose doors Doors.GetAllDoors lists.
+        /// </summary>
+        public DevKind.Kinds FilterType { get; set; }
+
+        /// <summary>
+        /// Every object built this way reads the active database through its DataLayer.
+        /// </summary>
+        public AccessTrack()
+        {
+            DataLayer = new global::DataLayer.DataLayer(GlobalVars.activeDir);
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public int UpdateAppsVersion(string app, string version, string hardwareID, string ip, int port)
         {

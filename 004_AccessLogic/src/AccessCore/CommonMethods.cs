@@ -5,7 +5,6 @@ using System.Data;
 using AccessLogic.AccessDevices;
 using AccessLogic.AccessEntities;
 using DeviceConnections;
-using KimaldiKeyboardManager;
 
 namespace AccessLogic.AccessCore
 {

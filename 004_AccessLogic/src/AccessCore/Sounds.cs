@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Data;
 using AccessLogic.AccessDevices;
-using AccessLogic.AccessDevices.BackUp;
 
 namespace AccessLogic.AccessCore
 {
@@ -35,7 +34,8 @@ namespace AccessLogic.AccessCore
 
         public void DeleteSound()
         {
-
+            DB_DeleteDoorSound(_idDoorSounds);
+            DB_DeleteSound(_idSounds);
         }
 
         /// <summary>

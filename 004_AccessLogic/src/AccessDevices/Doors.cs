@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.ComponentModel;
 using System.Data;
+using System.Data.SqlClient;
 using AccessLogic.AccessCore;
 using DeviceConnections;
 
@@ -26,17 +27,22 @@ namespace AccessLogic.AccessDevices
         /// The SQL templates below are format strings filled with String.Format; each {n}
         /// placeholder must line up with the arguments passed by the method that uses it.
         /// </summary>
-        string SQL_GET_ALL_Employee_In_Door = "";
+        string SQL_GET_ALL_Employee_In_Door = "SELECT * FROM EmployeeDoors WHERE EmployeeDoors.idDoor = '{0}' {1} ORDER BY EmployeeDoors.idEmployee";
 
-        string SQL_GET_Doors_Employee= "";
+        string SQL_GET_Doors_Employee= "SELECT Doors.* FROM Doors INNER JOIN EmployeeDoors ON EmployeeDoors.idDoor = Doors.idDoor WHERE Doors.idDevices = '{0}' AND EmployeeDoors.idEmployee = '{1}' AND Doors.deletedAt IS NULL ORDER BY Doors.doorName";
 
-        string SQL_GET_ALL_Doors= "";
+        string SQL_GET_ALL_Doors= "SELECT * FROM Doors WHERE {0} Doors.idDevices = '{1}' AND Doors.deletedAt IS NULL ORDER BY Doors.doorName";
 
-        string SQL_GET_DOOR= "";
+        // Doors.* is columns 0-13, the relay 14-18, the door type 19-22 (number 21) and the deny relay
+        // 23-27 (number 25), as LoadDoor reads them.
+        string SQL_GET_DOOR= "SELECT Doors.*, Relays.*, DoorTypes.*, RelaysDeny.* FROM Doors " +
+                             "INNER JOIN Relays ON Relays.idRelay = Doors.idRelay " +
+                             "INNER JOIN DoorTypes ON DoorTypes.idDoorType = Doors.idDoorType " +
+                             "INNER JOIN Relays AS RelaysDeny ON RelaysDeny.idRelay = Doors.idRelayDeny WHERE Doors.idDoor = '{0}'";
 
-        string SQL_GET_ALL_DoorTypes= "";
+        string SQL_GET_ALL_DoorTypes= "SELECT * FROM DoorTypes ORDER BY number";
 
-        string SQL_GET_VISITOR_DOOR= "";
+        string SQL_GET_VISITOR_DOOR= "SELECT Doors.* FROM Doors INNER JOIN VisitorDoors ON VisitorDoors.idDoor = Doors.idDoor WHERE VisitorDoors.idVisitor = '{0}' AND Doors.deletedAt IS NULL ORDER BY Doors.doorName";
 
         string SQL_GET_EMPLOYEE_DOORS= "";
 
@@ -710,7 +716,7 @@ namespace AccessLogic.AccessDevices
         public DataTable GetUsersInDoor(string idDoor)
         {
             DataTable dt = new DataTable();
-            dt = DB.ExecuteInTransactionReturnDataTable(String.Format(SQL_GET_ALL_Employee_In_Door, EscapeSqlText(idDoor))).Tables[0];
+            dt = DB.ExecuteInTransactionReturnDataTable(String.Format(SQL_GET_ALL_Employee_In_Door, EscapeSqlText(idDoor), "")).Tables[0];
             return dt;
         }
 
@@ -748,6 +754,8 @@ namespace AccessLogic.AccessDevices
             int rowsAff = 0;
             IDataLayerExecute exe = new DataLayerExecute(GlobalVars.activeDir, AccessTrack.DB.Schema.SchemaName);
 
+            rowsAff = exe.AddEmployeeToDoor(idDoor, idEmployee);
+
             return rowsAff;
         }
 
@@ -762,6 +770,8 @@ namespace AccessLogic.AccessDevices
             int rowsAff = 0;
             IDataLayerExecute exe = new DataLayerExecute(GlobalVars.activeDir, AccessTrack.DB.Schema.SchemaName);
 
+            rowsAff = exe.AddVisitorToDoor(idVisitor, idDoor);
+
             return rowsAff;
         }
 
@@ -773,6 +783,7 @@ namespace AccessLogic.AccessDevices
         public DataTable GetVisitorsInDoor(string idDoor)
         {
             DataTable dt = new DataTable();
+            dt = DB.ExecuteInTransactionReturnDataTable("SELECT * FROM VisitorDoors WHERE idDoor = @idDoor ORDER BY idVisitor", new SqlParameter("@idDoor", idDoor ?? "")).Tables[0];
             return dt;
         }
 
@@ -787,6 +798,8 @@ namespace AccessLogic.AccessDevices
             int rowsAff = 0;
             IDataLayerExecute exe = new DataLayerExecute(GlobalVars.activeDir, AccessTrack.DB.Schema.SchemaName);
 
+            rowsAff = exe.DelVisitorInDoor(idVisitor, idDoor);
+
             return rowsAff;
         }
 
@@ -799,6 +812,8 @@ namespace AccessLogic.AccessDevices
         {
             int rowsAff = 0;
             IDataLayerExecute exe = new DataLayerExecute(GlobalVars.activeDir, AccessTrack.DB.Schema.SchemaName);
+
+            rowsAff = exe.DelVisitorInDoor(idVisitor);
 
             return rowsAff;
         }
