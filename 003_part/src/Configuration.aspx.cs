@@ -2,12 +2,19 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using DevExpress.Web;
-using DevExpress.Data;
-using Helper = time.track.logic.Helpers.Helper;
 
 
 public partial class Configurations_Configuration : BasePage
 {
+    protected void Page_Load(object sender, EventArgs e)
+    {
+        if (!IsPostBack)
+        {
+            cmbColor.DataSource = finalColorList();
+            cmbColor.DataBind();
+        }
+    }
+
     /// <summary>
     /// Returns KnownColor names minus those matching a SystemColors property name, so only fixed
     /// named colours remain for the user to pick.

@@ -1,0 +1,4 @@
+public partial class Configurations_Configuration
+{
+    protected global::DevExpress.Web.ASPxComboBox cmbColor;
+}
