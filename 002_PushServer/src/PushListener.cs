@@ -35,25 +35,11 @@ namespace PushServer
             new Thread(Listen) { IsBackground = true }.Start();
         }
 
-        public void Stop()
-        {
-            listener.Close();
-        }
-
         private void Listen()
         {
             while (listener.IsListening)
             {
-                HttpListenerContext context;
-                try
-                {
-                    context = listener.GetContext();
-                }
-                catch (Exception)
-                {
-                    return;
-                }
-
+                HttpListenerContext context = listener.GetContext();
                 try
                 {
                     HttpListenerRequest request = context.Request;

@@ -5,10 +5,8 @@ using System.Data.SqlClient;
 
 namespace Microsoft.ApplicationBlocks.Data
 {
-    public sealed class SqlHelper
+    public static class SqlHelper
     {
-        private SqlHelper() { }
-
         public static DataSet ExecuteDataset(SqlConnection connection, CommandType commandType, string commandText, params SqlParameter[] commandParameters)
         {
             DataSet ds = new DataSet();

@@ -13,11 +13,10 @@ namespace Program.Tests
     /// The test plays the attendance terminal, sending its HTTP requests to the push server.
     /// </summary>
     [Collection("database")]
-    public class PushServerTests : IDisposable
+    public class PushServerTests
     {
         private readonly DatabaseFixture _db;
         private readonly DataBaseConnector _connector;
-        private readonly PushListener _server;
         private readonly string _url;
         private readonly string _sn = "SN" + Guid.NewGuid().ToString("N").Substring(0, 8);
         private readonly List<PushEventArgs> _punches = new List<PushEventArgs>();
@@ -27,14 +26,9 @@ namespace Program.Tests
             _db = db;
             _connector = new DataBaseConnector(db.ConnectionString);
             _url = "http://127.0.0.1:" + DatabaseFixture.FreePort() + "/";
-            _server = new PushListener(_connector, _url, "client-1");
-            _server.Push += (sender, e) => _punches.Add(e);
-            _server.Start();
-        }
-
-        public void Dispose()
-        {
-            _server.Stop();
+            PushListener server = new PushListener(_connector, _url, "client-1");
+            server.Push += (sender, e) => _punches.Add(e);
+            server.Start();
         }
 
         private string Get(string path)

@@ -41,15 +41,10 @@ namespace AccessLogic.AccessCore
 
     public class DataBaseSchema
     {
-        public DataBaseSchema()
-        {
-            SchemaName = "dbo";
-        }
-
         /// <summary>
         /// The schema that holds the program's tables.
         /// </summary>
-        public string SchemaName { get; set; }
+        public string SchemaName { get { return "dbo"; } }
     }
 
     public static class GlobalVars
