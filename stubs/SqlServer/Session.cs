@@ -209,16 +209,13 @@ namespace SqlServerStandIn
             switch (type)
             {
                 case 0xE7: // NVARCHAR
-                case 0xEF: // NCHAR
-                case 0xA7: // VARCHAR
-                case 0xAF: // CHAR
                     {
                         ushort max = r.ReadUInt16();
                         r.ReadBytes(5);
                         byte[] bytes = max == 0xFFFF ? ReadPlp(r) : ReadShortBytes(r);
-                        return bytes == null ? null : (type == 0xE7 || type == 0xEF ? Encoding.Unicode : Encoding.Latin1).GetString(bytes);
+                        return bytes == null ? null : Encoding.Unicode.GetString(bytes);
                     }
-                case 0x63: // NTEXT
+                case 0x63: // NTEXT, for a statement longer than 4000 characters
                     {
                         r.ReadInt32();
                         r.ReadBytes(5);
