@@ -12,6 +12,7 @@ namespace PushServer
     {
         public static int Main(string[] args)
         {
+            log4net.Config.BasicConfigurator.Configure();
             string connectionString = ConfigurationManager.AppSettings["ConnectionString"];
             string prefix = ConfigurationManager.AppSettings["Prefix"];
             DataBaseConnector db = new DataBaseConnector(connectionString);
