@@ -270,7 +270,7 @@ namespace PushServer
                     {
                     }
 
-                    if ((strSql.ToUpper().Contains("INSERT")) || (strSql.Contains("UPDATE")) || (strSql.Contains("DELETE")))
+                    if ((strSql.ToUpper().Contains("INSERT")) || (strSql.ToUpper().Contains("UPDATE")) || (strSql.ToUpper().Contains("DELETE")))
                     {
                         string str = @"INSERT INTO [SyncToServer] ([oid],[query],[crt_at],[upl_at],[state]) VALUES ('{0}', '{1}', '{2}', '{3}', 0) ";
                         // Base64 output has no quote characters, so the statement can sit inside
@@ -478,9 +478,8 @@ namespace PushServer
                 // Result throws here, so it is logged and nothing is updated.
                 Result = Result.Replace("'", "´");
                 string strSql2 = "UPDATE CommandsGRPS SET STATE = @state, ExecutedDate = '{0}', Result = @result, updatedAt = '{0}' WHERE idCommandsGRPS = @id ";
-                // ExecutedDate and updatedAt get the same UTC time, as text from
-                // DateTime.ToString() in the current culture.
-                string strSql = string.Format(strSql2, DateTime.Now.ToUniversalTime());
+                // ExecutedDate and updatedAt get the same UTC time, as yyyy-MM-dd HH:mm:ss text.
+                string strSql = string.Format(strSql2, DateTime.Now.ToUniversalTime().ToString("yyyy-MM-dd HH:mm:ss"));
 
                 using (SqlConnection con = new SqlConnection(connectionString))
                 {

@@ -110,6 +110,7 @@ namespace Program.Tests
             Assert.Equal(new Hashtable { { allowed, true }, { other, false } }, doors.ListEmpDoors);
             doors.LoadVisDoors("vis-9", _device);
             Assert.Equal(new Hashtable { { allowed, false }, { other, true } }, doors.ListVisDoors);
+            Assert.Equal(new Hashtable { { "1", false }, { "12", true }, { "2", true } }, doors.GetDeviceDoors(new Hashtable { { "1", null }, { "12", null }, { "2", null } }, "12,2"));
         }
 
         [Fact]
@@ -196,7 +197,7 @@ namespace Program.Tests
             Assert.Equal(-1, CommonMethods.ConvertToInt32("twelve", -1));
             Assert.Equal(-1, CommonMethods.ConvertToInt32("99999999999", -1));
             Assert.Equal(new[] { 1, 2, 1, 2, 3 }, new[] { 1, 65537, 5, 65541, 3 }.Select(CommonMethods.ConvertDeviceToLanvotixNumber));
-            Assert.Equal(new[] { 1, 5, 3 }, new[] { 1, 2, 3 }.Select(CommonMethods.ConvertLanvotixToDeviceNumber));
+            Assert.Equal(new[] { 1, 65537, 3 }, new[] { 1, 2, 3 }.Select(CommonMethods.ConvertLanvotixToDeviceNumber));
         }
 
         [Fact]

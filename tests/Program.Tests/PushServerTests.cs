@@ -2,8 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
+using System.Globalization;
 using System.Linq;
 using System.Net;
+using System.Threading;
 using PushServer;
 using Xunit;
 
@@ -99,6 +101,18 @@ namespace Program.Tests
             Assert.Equal("OK", Get("getrequest"));
             DataRow command = Rows("SELECT STATE, Result FROM CommandsGRPS WHERE idCommandsGRPS = @v", id).Rows[0];
             Assert.Equal(new object[] { 1, "0" }, command.ItemArray);
+
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                Assert.Equal(1, _connector.UpdateCommand(id, "1", "0"));
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
+            Assert.InRange((DateTime)Rows("SELECT ExecutedDate FROM CommandsGRPS WHERE idCommandsGRPS = @v", id).Rows[0][0], DateTime.UtcNow.AddMinutes(-1), DateTime.UtcNow);
         }
 
         [Fact]

@@ -237,7 +237,8 @@ namespace AccessLogic.AccessCore
         }
 
         /// <summary>
-        /// Not the exact inverse of the method above: 2 maps back to 5, never to 65537 or 65541.
+        /// Inverse of the method above: 1 maps back to the right-hand code 1 and 2 to the left-hand
+        /// code 65537; any other value passes through unchanged.
         /// </summary>
         public static int ConvertLanvotixToDeviceNumber(int number)
         {
@@ -247,7 +248,7 @@ namespace AccessLogic.AccessCore
                 case 1:
                     return 1;
                 case 2: //esquerda
-                    return 5;
+                    return 65537;
                 default:
                     return number;
             }

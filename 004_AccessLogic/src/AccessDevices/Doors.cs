@@ -473,9 +473,8 @@ namespace AccessLogic.AccessDevices
             // enumerating Keys would invalidate the enumerator.
             foreach (string idDoor in new ArrayList(hdoors.Keys))
             {
-                // A plain substring test on the id text: door "1" also matches inside "12" or
-                // "21", so short ids can be marked true by longer ones.
-                if (id.IndexOf(idDoor) > -1)
+                // id holds the allocated door ids separated by commas; only a whole id matches.
+                if (Array.IndexOf(id.Split(','), idDoor) > -1)
                 {
                     hdoors[idDoor] = true;
                 }
