@@ -1,7 +1,7 @@
--- The one database of the program: the tables and views that its jobs' SQL uses.
+-- The one database of the program: the tables and views that the program's SQL uses.
 -- Runs unchanged on SQL Server and on the stand-in in stubs/SqlServer.
 
--- 001_DataLayer
+-- DataLayer
 CREATE TABLE TaskManagement (
     idTaskManagement NVARCHAR(50) NOT NULL PRIMARY KEY,
     name NVARCHAR(255),
@@ -36,7 +36,7 @@ CREATE TABLE WarningsDocumentsEmployees (
     updatedAt DATETIME
 );
 
--- 002_PushServer
+-- PushServer
 CREATE TABLE Parameters (
     name NVARCHAR(100),
     value NVARCHAR(4000)
@@ -166,7 +166,7 @@ CREATE TABLE CommandsGRPS (
     deletedAt DATETIME
 );
 
--- 004_AccessLogic
+-- AccessLogic
 CREATE TABLE Doors (
     idDoor NVARCHAR(50) NOT NULL PRIMARY KEY,
     idDoorType NVARCHAR(50),
