@@ -2,8 +2,6 @@ using System;
 using System.Data;
 
 using TimeWatchNew;
-using System.Security.Policy;
-using DateTime = System.DateTime;
 namespace DataLayer
 {
     public partial class DataLayer

@@ -54,8 +54,7 @@ namespace PushServer
         {
             try
             {
-                Guid guid = Guid.NewGuid();
-                string idEmployees = guid.ToString();
+                string idEmployees = Guid.NewGuid().ToString();
                 int gender = 0;
                 // These literals are stored exactly as written; nothing here reads or interprets
                 // them.
@@ -227,8 +226,7 @@ namespace PushServer
             try
             {
 
-                Guid guid = Guid.NewGuid();
-                string idRfidCards = guid.ToString();
+                string idRfidCards = Guid.NewGuid().ToString();
 
                 // A new card is stored with active=1, customID=0 and a fixed device-type id.
                 string strSql = string.Format("SET DATEFORMAT ymd INSERT INTO RfidCards (idRfidCards, number, active, customID, idDevicesType, createdAt) VALUES ('{0}', @number, '{1}', '{2}', '{3}', '{4}') ", idRfidCards, 1, 0, "00df803b-453f-489a-a052-68c4a76d2991", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"));
@@ -397,8 +395,7 @@ namespace PushServer
 
 
                 strSql = "insert into CHECKINOUT (USERID,CHECKTIME,CHECKTYPE,VERIFYCODE,MACHINE)";
-                var tmpSql = strSql;
-                strSql = tmpSql + "values (@pin, @time, @status, @verify, @id)";
+                strSql += "values (@pin, @time, @status, @verify, @id)";
 
                 using (SqlConnection con = new SqlConnection(connectionString))
                 {
@@ -469,14 +466,14 @@ namespace PushServer
             return null;
         }
 
-        internal int UpdateCommand(string tmpID, string state, string Result)
+        internal int UpdateCommand(string idCommandsGRPS, string state, string reply)
         {
             int result = -1;
             try
             {
                 // Apostrophes in the device's reply are replaced with ´ before storing. A null
-                // Result throws here, so it is logged and nothing is updated.
-                Result = Result.Replace("'", "´");
+                // reply throws here, so it is logged and nothing is updated.
+                reply = reply.Replace("'", "´");
                 string strSql2 = "UPDATE CommandsGRPS SET STATE = @state, ExecutedDate = '{0}', Result = @result, updatedAt = '{0}' WHERE idCommandsGRPS = @id ";
                 // ExecutedDate and updatedAt get the same UTC time, as yyyy-MM-dd HH:mm:ss text.
                 string strSql = string.Format(strSql2, DateTime.Now.ToUniversalTime().ToString("yyyy-MM-dd HH:mm:ss"));
@@ -485,8 +482,8 @@ namespace PushServer
                 {
                     result = SqlHelper.ExecuteNonQuery(con, CommandType.Text, strSql,
                         new SqlParameter("@state", state ?? ""),
-                        new SqlParameter("@result", Result),
-                        new SqlParameter("@id", tmpID ?? ""));
+                        new SqlParameter("@result", reply),
+                        new SqlParameter("@id", idCommandsGRPS ?? ""));
                 }
             }
             catch (Exception ex)

@@ -144,9 +144,7 @@ namespace AccessLogic.AccessCore
         /// </summary>
         public static string GetExcludeUSBDevicesFilterString(string columnName)
         {
-            string result;
-
-            result = columnName + " IN ('Doors', 'FingerPrint','Relays','Readers','FaceId IR','FaceId Webcam','FaceId HD'," +
+            return columnName + " IN ('Doors', 'FingerPrint','Relays','Readers','FaceId IR','FaceId Webcam','FaceId HD'," +
                                     "'Maxkey Fingerprint','Maxkey Mifare','Maxkey M2','Maxkey EMV', " +
                                     "'Multikey Fingerprint','Multikey Mifare','Multikey M2','Multikey VF','Multikey EMV', " +
                                     "'Multikey FP2','Multikey MFP-Fusion'," +
@@ -154,8 +152,6 @@ namespace AccessLogic.AccessCore
                                     "'CX8 FP512','CX8 WIFI512','CX8 FP1024','CX8 WIFI1024','CX8 FPMX','CX8 WIFIMX', " +
                                     "'C4IP-Ethernet FINGERPRINT','C4IP-Ethernet WIEGAND','C4IP-Ethernet MIFARE'," +
                                     "'C4IP-WiFi FINGERPRINT','C4IP-WiFi WIEGAND','C4IP-WiFi MIFARE')";
-
-            return result;
         }
 
         public static string GetDeviceTypeFromLookUpEdit(DataTable source, string editValue)

@@ -44,15 +44,15 @@ namespace AccessLogic.AccessCore
         /// </summary>
         public bool LoadDoorSound(string idDoor)
         {
-            SoundsCollection _doorSoundsCollection = BuildSoundsCollection(DB_GetAllDoorSounds(idDoor));
+            SoundsCollection doorSoundsCollection = BuildSoundsCollection(DB_GetAllDoorSounds(idDoor));
 
-            if (_doorSoundsCollection.Count > 0)
+            if (doorSoundsCollection.Count > 0)
             {
-                _idDoorSounds = _doorSoundsCollection[0].IdDoorSounds;
-                _door = _doorSoundsCollection[0].Door;
-                _idSounds = _doorSoundsCollection[0].IdSounds;
-                _fileName = _doorSoundsCollection[0].FileName;
-                _idDevices = _doorSoundsCollection[0].IdDevices;
+                _idDoorSounds = doorSoundsCollection[0].IdDoorSounds;
+                _door = doorSoundsCollection[0].Door;
+                _idSounds = doorSoundsCollection[0].IdSounds;
+                _fileName = doorSoundsCollection[0].FileName;
+                _idDevices = doorSoundsCollection[0].IdDevices;
 
                 return true;
             }
@@ -62,11 +62,7 @@ namespace AccessLogic.AccessCore
 
         public SoundsCollection GetAllDoorSoundsCollection()
         {
-            DataTable dtSoundsDoors = new DataTable();
-
-            dtSoundsDoors = DB_GetAllDoorSounds();
-
-            return BuildSoundsCollection(dtSoundsDoors);
+            return BuildSoundsCollection(DB_GetAllDoorSounds());
         }
 
         /// <summary>
@@ -75,32 +71,32 @@ namespace AccessLogic.AccessCore
         /// <param name="dtSoundsDoors">The table with the door sounds used to make the sounds collection.</param>
         public SoundsCollection BuildSoundsCollection(DataTable dtSoundsDoors)
         {
-            SoundsCollection _newSoundsCollection = new SoundsCollection();
+            SoundsCollection newSoundsCollection = new SoundsCollection();
 
             // Each row adds one Sounds object, even when its door is not found; those objects keep
             // null sound, file and device fields.
-            foreach (DataRow _sound in dtSoundsDoors.Rows)
+            foreach (DataRow sound in dtSoundsDoors.Rows)
             {
                 Sounds sounds = new Sounds();
 
                 #region SoundsFields
-                sounds._idDoorSounds = DataLayer.GetValue(_sound.ItemArray.GetValue(0));
+                sounds._idDoorSounds = DataLayer.GetValue(sound.ItemArray.GetValue(0));
                 sounds._door = new Doors();
 
                 // Loading the door runs one query per row, so large sound tables cost one extra
                 // round trip per entry.
-                if (sounds.Door.LoadDoor(_sound.ItemArray.GetValue(1).ToString()))
+                if (sounds.Door.LoadDoor(sound.ItemArray.GetValue(1).ToString()))
                 {
-                    sounds._idSounds = DataLayer.GetValue(_sound.ItemArray.GetValue(2));
-                    sounds._fileName = DataLayer.GetValue(_sound.ItemArray.GetValue(3));
-                    sounds._idDevices = DataLayer.GetValue(_sound.ItemArray.GetValue(4));
+                    sounds._idSounds = DataLayer.GetValue(sound.ItemArray.GetValue(2));
+                    sounds._fileName = DataLayer.GetValue(sound.ItemArray.GetValue(3));
+                    sounds._idDevices = DataLayer.GetValue(sound.ItemArray.GetValue(4));
                 }
                 #endregion
 
-                _newSoundsCollection.Add(sounds);
+                newSoundsCollection.Add(sounds);
             }
 
-            return _newSoundsCollection;
+            return newSoundsCollection;
         }
         #endregion
 
@@ -138,19 +134,13 @@ namespace AccessLogic.AccessCore
 
         private DataTable DB_GetAllDoorSounds()
         {
-            DataTable soundsDoorsTable;
-            soundsDoorsTable = DB.ExecuteInTransactionReturnDataTable("SELECT * FROM SOUNDSDOORS").Tables[0];
-
-            return soundsDoorsTable;
+            return DB.ExecuteInTransactionReturnDataTable("SELECT * FROM SOUNDSDOORS").Tables[0];
         }
 
         private DataTable DB_GetAllDoorSounds(string idDoor)
         {
-            DataTable soundsDoorsTable;
             // The door id is quoted and escaped here in the same way as EscapeSqlText in Doors.
-            soundsDoorsTable = DB.ExecuteInTransactionReturnDataTable("SELECT * FROM SOUNDSDOORS WHERE IDDOOR = '" + (idDoor ?? "").Replace("'", "''") + "'").Tables[0];
-            
-            return soundsDoorsTable;
+            return DB.ExecuteInTransactionReturnDataTable("SELECT * FROM SOUNDSDOORS WHERE IDDOOR = '" + (idDoor ?? "").Replace("'", "''") + "'").Tables[0];
         }
         #endregion
     }

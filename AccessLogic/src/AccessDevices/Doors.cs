@@ -419,9 +419,9 @@ namespace AccessLogic.AccessDevices
         /// </summary>
         public void LoadEmpDoors(string idEmp, string idDevice)
         {
-            string db = DbDoors.GetDeviceDoors(GlobalVars.activeDir, idEmp, idDevice, AccessTrack.DB);
-            Hashtable dd = GetHashTableDoorsOfDevice(idDevice);
-            ListEmpDoors = GetDeviceDoors(dd, db);
+            string allocatedDoors = DbDoors.GetDeviceDoors(GlobalVars.activeDir, idEmp, idDevice, AccessTrack.DB);
+            Hashtable deviceDoors = GetHashTableDoorsOfDevice(idDevice);
+            ListEmpDoors = GetDeviceDoors(deviceDoors, allocatedDoors);
         }
 
         /// <summary>
@@ -429,9 +429,9 @@ namespace AccessLogic.AccessDevices
         /// </summary>
         public void LoadVisDoors(string idVisitor, string idDevice)
         {
-            string db = DbDoors.GetVisitorDoors(GlobalVars.activeDir, idVisitor, idDevice, AccessTrack.DB);
-            Hashtable dd = GetHashTableDoorsOfDevice(idDevice);
-            ListVisDoors = GetDeviceDoors(dd, db);
+            string allocatedDoors = DbDoors.GetVisitorDoors(GlobalVars.activeDir, idVisitor, idDevice, AccessTrack.DB);
+            Hashtable deviceDoors = GetHashTableDoorsOfDevice(idDevice);
+            ListVisDoors = GetDeviceDoors(deviceDoors, allocatedDoors);
         }
 
         /// <summary>
@@ -466,25 +466,23 @@ namespace AccessLogic.AccessDevices
         /// <param name="id">Portas chave alocadas no dispositivo</param>
         public Hashtable GetDeviceDoors(Hashtable deviceDoors, string id)
         {
-            // Changes and returns the same table that was passed in; no copy is made.
-            Hashtable hdoors = deviceDoors;
-
-            // The keys are copied into a list first because assigning through the indexer while
-            // enumerating Keys would invalidate the enumerator.
-            foreach (string idDoor in new ArrayList(hdoors.Keys))
+            // Changes and returns the same table that was passed in; no copy is made. The keys are
+            // copied into a list first because assigning through the indexer while enumerating
+            // Keys would invalidate the enumerator.
+            foreach (string idDoor in new ArrayList(deviceDoors.Keys))
             {
                 // id holds the allocated door ids separated by commas; only a whole id matches.
                 if (Array.IndexOf(id.Split(','), idDoor) > -1)
                 {
-                    hdoors[idDoor] = true;
+                    deviceDoors[idDoor] = true;
                 }
                 else
                 {
-                    hdoors[idDoor] = false;
+                    deviceDoors[idDoor] = false;
                 }
             }
 
-            return hdoors;
+            return deviceDoors;
         }
 
         /// <summary>
@@ -514,9 +512,6 @@ namespace AccessLogic.AccessDevices
 
         public void LoadAllDoorTypes()
         {
-            // The new table is replaced at once by the query result; only the second assignment is
-            // kept.
-            DtDoorTypes = new DataTable();
             DtDoorTypes = GetAllDoorTypes();
         }
 
@@ -526,19 +521,19 @@ namespace AccessLogic.AccessDevices
         /// </summary>
         public int GetNrDoorTypeById(string idDoorType)
         {
-            int flag = 1;
+            int doorTypeNumber = 1;
             if (DtDoorTypes != null)
             {
                 foreach (DataRow dr in DtDoorTypes.Rows)
                 {
                     if (idDoorType == dr.ItemArray.GetValue(0).ToString())
                     {
-                        flag = Convert.ToInt32(dr.ItemArray.GetValue(2).ToString());
+                        doorTypeNumber = Convert.ToInt32(dr.ItemArray.GetValue(2).ToString());
                         break;
                     }
                 }
             }
-            return flag;
+            return doorTypeNumber;
         }
 
         /// <summary>
@@ -549,7 +544,7 @@ namespace AccessLogic.AccessDevices
         public bool LoadDoor(String idDoors)
         {
             DataTable dtDoor = GetDoor(idDoors);
-            bool flag = false;
+            bool loaded = false;
             foreach (DataRow dataRow in dtDoor.Rows)
             {
                 IdDoor = dataRow.ItemArray.GetValue(0).ToString();
@@ -567,9 +562,9 @@ namespace AccessLogic.AccessDevices
                 Active = Convert.ToBoolean(dataRow.ItemArray.GetValue(6).ToString());
                 MovimentType = DataLayer.GetValue(dataRow.ItemArray.GetValue(7));
                 DoorName = DataLayer.GetValue(dataRow.ItemArray.GetValue(8));
-                flag = true;
+                loaded = true;
             }
-            return flag;
+            return loaded;
         }
 
         /// <summary>
@@ -639,7 +634,7 @@ namespace AccessLogic.AccessDevices
 
         public DataTable GetAllDoorTypes()
         {
-            return DB.ExecuteInTransactionReturnDataTable(String.Format(SQL_GET_ALL_DoorTypes)).Tables[0];
+            return DB.ExecuteInTransactionReturnDataTable(SQL_GET_ALL_DoorTypes).Tables[0];
         }
 
         /// <summary>
@@ -714,9 +709,7 @@ namespace AccessLogic.AccessDevices
         /// <returns>DataTable com o resultado</returns>
         public DataTable GetUsersInDoor(string idDoor)
         {
-            DataTable dt = new DataTable();
-            dt = DB.ExecuteInTransactionReturnDataTable(String.Format(SQL_GET_ALL_Employee_In_Door, EscapeSqlText(idDoor), "")).Tables[0];
-            return dt;
+            return DB.ExecuteInTransactionReturnDataTable(String.Format(SQL_GET_ALL_Employee_In_Door, EscapeSqlText(idDoor), "")).Tables[0];
         }
 
         public DataTable GetEmployeesInDoors(string idDoor, string idEmployee)
@@ -781,9 +774,7 @@ namespace AccessLogic.AccessDevices
         /// <returns>DataTable com o resultado</returns>
         public DataTable GetVisitorsInDoor(string idDoor)
         {
-            DataTable dt = new DataTable();
-            dt = DB.ExecuteInTransactionReturnDataTable("SELECT * FROM VisitorDoors WHERE idDoor = @idDoor ORDER BY idVisitor", new SqlParameter("@idDoor", idDoor ?? "")).Tables[0];
-            return dt;
+            return DB.ExecuteInTransactionReturnDataTable("SELECT * FROM VisitorDoors WHERE idDoor = @idDoor ORDER BY idVisitor", new SqlParameter("@idDoor", idDoor ?? "")).Tables[0];
         }
 
         /// <summary>
